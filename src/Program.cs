@@ -38,8 +38,19 @@ namespace WinAutomation.Actions.Runtime
           
 
             //Start running the job
-            Application.Run(new FormContainerOfExeJob(args));
+            RunJob(args);
       
+        }
+
+        /// <summary>
+        /// Runs the job form. It stands apart from Main because Mono loads the types of the form's
+        /// fields, some of them from the embedded libraries, when it compiles the method that
+        /// creates the form: this method is compiled only once those libraries are loaded.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        static void RunJob(string[] args)
+        {
+            Application.Run(new FormContainerOfExeJob(args));
         }
 
         /// <summary>
