@@ -90,9 +90,8 @@ namespace WinAutomation.Actions.Runtime
             foreach (Assembly asmbly in AppDomain.CurrentDomain.GetAssemblies())
             {
                 // Only the simple name before the first comma is compared, so version, culture and
-                // key token are ignored. A name with no comma would make IndexOf return -1 and
-                // Substring throw.
-                if (args.Name.Substring(0, args.Name.IndexOf(",")) == asmbly.GetName().Name)
+                // key token are ignored.
+                if (args.Name.Split(',')[0] == asmbly.GetName().Name)
                 {
                     // The first loaded assembly with a matching simple name wins, even if its
                     // version differs.

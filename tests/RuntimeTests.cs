@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 using System.Threading;
 using WinAutomation.Actions.Runtime;
 using WinAutomation.Shared.Runtime;
@@ -42,6 +44,16 @@ namespace WinAutomation.Tests
             Assert.Equal(RunStatus.Failed, result.RunStatus);
             Assert.Equal("#1 in Main", result.FailedAction);
             Assert.Contains("'abc'", result.ErrorMessage);
+        }
+
+        [Fact]
+        public void ARequestForTheBareNameOfTheEmbeddedLibraryResolvesToIt()
+        {
+            MethodInfo resolve = typeof(MyJob).Assembly.GetType("WinAutomation.Actions.Runtime.Program").GetMethod("CurrentDomain_AssemblyResolve", BindingFlags.NonPublic | BindingFlags.Static);
+
+            Assembly resolved = (Assembly)resolve.Invoke(null, new object[] { null, new ResolveEventArgs("Runtime") });
+
+            Assert.Equal("Runtime", resolved.GetName().Name);
         }
     }
 }
