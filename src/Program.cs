@@ -64,14 +64,16 @@ namespace WinAutomation.Actions.Runtime
             {
                 try
                 {
-                    Stream assemblyStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName);
-                    // The stream is rewound first so the whole resource is copied into the buffer.
-                    assemblyStream.Position = 0;
-                    byte[] assemblyBytes = new byte[assemblyStream.Length];
-                    // A single Read call is relied on to fill the buffer in full; the return value
-                    // is not checked.
-                    assemblyStream.Read(assemblyBytes, 0, assemblyBytes.Length);
-                    var assembly = Assembly.Load(assemblyBytes);
+                    using (Stream assemblyStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName))
+                    {
+                        // The stream is rewound first so the whole resource is copied into the buffer.
+                        assemblyStream.Position = 0;
+                        byte[] assemblyBytes = new byte[assemblyStream.Length];
+                        // A single Read call is relied on to fill the buffer in full; the return value
+                        // is not checked.
+                        assemblyStream.Read(assemblyBytes, 0, assemblyBytes.Length);
+                        var assembly = Assembly.Load(assemblyBytes);
+                    }
                 }
                 catch (BadImageFormatException)
                 {

@@ -6,6 +6,10 @@ using System.Threading;
 using WinAutomation.Shared.Runtime;
 using Xunit;
 
+// Mono keeps the user's data protection key in a file that the first process to need it writes:
+// the tests run one at a time so that this process and the exe share one key on a new machine.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace WinAutomation.Tests
 {
     /// <summary>
