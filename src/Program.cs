@@ -72,7 +72,7 @@ namespace WinAutomation.Actions.Runtime
                         // A single Read call is relied on to fill the buffer in full; the return value
                         // is not checked.
                         assemblyStream.Read(assemblyBytes, 0, assemblyBytes.Length);
-                        var assembly = Assembly.Load(assemblyBytes);
+                        Assembly.Load(assemblyBytes);
                     }
                 }
                 catch (BadImageFormatException)
